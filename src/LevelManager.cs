@@ -89,6 +89,7 @@ public class LevelManager : MonoBehaviour
 		CurrentStory=PlayerPrefs.GetInt("StorySelected");  // getting index of slecetd story
 
 		OnStartTutorial();
+		StartCoroutine(StartingActivities());
 
 		GameObject.Find ("AdsInAppManager").GetComponent<AdsInappManager> ().showInterstitialAd ();
 
