@@ -564,7 +564,6 @@ public class LevelManager : MonoBehaviour
 			// The countdown loses 0.015 per frame, scaled by timeScale so it stops while paused.
 			// At 60 fps that is 0.9 per second, so a stored 60 lasts about 66.7 s.
 			TimeFloat -= (.015f) * Time.timeScale;
-			timerText.text = TimeFloat.ToString ("F0") + " sec" ;
 
 			if(TimeFloat<=0)
 			{
@@ -572,6 +571,7 @@ public class LevelManager : MonoBehaviour
 				TimeFloat=0;
 				MissionFailed();
 			}
+			timerText.text = TimeFloat.ToString ("F0") + " sec" ;
 
 		} 
 		else 

@@ -13,7 +13,9 @@ namespace UnityEngine.UI
 
     public class Image : Behaviour
     {
-        public float fillAmount = 1;
+        float fill = 1;
+        // Kept between 0 and 1, as the engine keeps it.
+        public float fillAmount { get => fill; set => fill = Math.Clamp(value, 0, 1); }
         public Sprite sprite;
     }
 
