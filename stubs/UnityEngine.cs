@@ -153,7 +153,6 @@ namespace UnityEngine
             set => localPosition = parent == null ? value : value - parent.position;
         }
         public Quaternion rotation { get => new Quaternion { eulerAngles = eulerAngles }; set => eulerAngles = value.eulerAngles; }
-        public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];
         public Transform FindChild(string n) => children.FirstOrDefault(c => c.name == n);
         public IEnumerator GetEnumerator() => children.ToList().GetEnumerator();
@@ -325,7 +324,6 @@ namespace UnityEngine
     {
         public float x, y, z;
         public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
-        public static Vector3 zero => new Vector3(0, 0, 0);
         public static Vector3 up => new Vector3(0, 1, 0);
         public static Vector3 forward => new Vector3(0, 0, 1);
         public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);

@@ -40,6 +40,16 @@ public abstract class Play : IDisposable
         return Level.Players[PlayerPrefs.GetInt("Story" + story + "Player")].GetComponent<PlayerMovementControl>();
     }
 
+    // The player can no longer act, and scene 6 fades in 1 s later.
+    protected static void AssertTheMissionFails()
+    {
+        Assert.False(UI.isAlive);
+        Engine.Run(0.9f);
+        Assert.Equal(3, SceneManager.loadedScene);
+        Engine.Run(0.7f);
+        Assert.Equal(6, SceneManager.loadedScene);
+    }
+
     // What the host's physics delivers.
     protected static void Hit(GameObject target, GameObject other) => target.SendMessage("OnCollisionEnter", new Collision(other));
     protected static void Touch(GameObject target, string message, GameObject other) => target.SendMessage(message, other.GetComponent<Collider>());

@@ -78,9 +78,7 @@ public class StoryTests : Play
         level.TimeFloat = 0.01f;
         Engine.Frame();
         Assert.Equal("0 sec", level.timerText.text);
-        Assert.False(UI.isAlive);
-        Engine.Run(1.6f);
-        Assert.Equal(6, SceneManager.loadedScene);
+        AssertTheMissionFails();
     }
 
     [Fact]
@@ -132,7 +130,7 @@ public class StoryTests : Play
         Assert.Null(Find("Reward(Clone)"));
         GameObject crate = Find("WoodenCrate");
         for (int i = 0; i < 20 && Find("Reward(Clone)") == null; i++)
-            Hit(Object.Instantiate(crate, Vector3.zero, Quaternion.identity), Hammer(player));
+            Hit(Object.Instantiate(crate, crate.transform.position, Quaternion.identity), Hammer(player));
         Assert.NotNull(Find("Reward(Clone)"));
     }
 
@@ -260,11 +258,7 @@ public class StoryTests : Play
         Assert.NotNull(Find("Explosion(Clone)"));
         Assert.Equal("Explosion", player.GetComponent<AudioSource>().clip.name);
         Assert.True(player.GetComponent<Animation>().IsPlaying("BlastDeath"));
-        Assert.False(UI.isAlive);
-        Engine.Run(0.9f);
-        Assert.Equal(3, SceneManager.loadedScene);
-        Engine.Run(0.7f);
-        Assert.Equal(6, SceneManager.loadedScene);
+        AssertTheMissionFails();
     }
 
     [Fact]
@@ -279,9 +273,7 @@ public class StoryTests : Play
         Assert.True(player.GetComponent<Rigidbody>().isKinematic);
         Assert.True(crocodile.GetComponent<Animation>().IsPlaying("biteLow"));
         Assert.Equal("Bite", Find("SoundManager").GetComponent<AudioSource>().clip.name);
-        Assert.False(UI.isAlive);
-        Engine.Run(1.6f);
-        Assert.Equal(6, SceneManager.loadedScene);
+        AssertTheMissionFails();
     }
 
     [Fact]
@@ -291,9 +283,7 @@ public class StoryTests : Play
         player.gameObject.SendMessage("OnCollisionStay", new Collision(Find("Tile")));
         Level.EnergyLevel = 0.0002f;
         Engine.Frame();
-        Assert.False(UI.isAlive);
-        Engine.Run(1.6f);
-        Assert.Equal(6, SceneManager.loadedScene);
+        AssertTheMissionFails();
     }
 
     [Fact]
@@ -303,8 +293,6 @@ public class StoryTests : Play
         UI.friendHealthFloat = 0.00005f;
         Engine.Frame();
         Assert.Equal(0, UI.FriendHealth.fillAmount);
-        Assert.False(UI.isAlive);
-        Engine.Run(1.6f);
-        Assert.Equal(6, SceneManager.loadedScene);
+        AssertTheMissionFails();
     }
 }
