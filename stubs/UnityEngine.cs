@@ -124,7 +124,7 @@ namespace UnityEngine
         internal bool awoken, started;
 
         // The first step runs at once; later steps run in the frame loop.
-        public void StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine);
+        public void StartCoroutine(IEnumerator routine) => Engine.Advance(this, routine);
     }
 
     public class Transform : Component, IEnumerable
@@ -238,7 +238,7 @@ namespace UnityEngine
             Time.time = 0;
         }
 
-        static IEnumerable<MonoBehaviour> Live() => objects.ToList().Where(o => o.activeInHierarchy)
+        static IEnumerable<MonoBehaviour> Live() => objects.ToList()
             .SelectMany(o => o.components.OfType<MonoBehaviour>().ToList()).Where(s => s && s.gameObject.activeInHierarchy);
 
         internal static void Call(Component c, string name, params object[] args)
@@ -248,7 +248,7 @@ namespace UnityEngine
             try
             {
                 if (m?.Invoke(c, m.GetParameters().Length == 0 ? null : args) is IEnumerator routine)
-                    StartCoroutine((MonoBehaviour)c, routine);
+                    Advance((MonoBehaviour)c, routine);
             }
             catch (TargetInvocationException e)
             {
@@ -256,9 +256,8 @@ namespace UnityEngine
             }
         }
 
-        internal static void StartCoroutine(MonoBehaviour owner, IEnumerator body) => Advance(owner, body);
-
-        static void Advance(MonoBehaviour owner, IEnumerator body)
+        // Runs a coroutine to its next yield, and has it wait for the time or frame that it yields.
+        internal static void Advance(MonoBehaviour owner, IEnumerator body)
         {
             if (body.MoveNext())
                 routines.Add((owner, body, Time.time + ((body.Current as WaitForSeconds)?.seconds ?? 0), frameCount));
