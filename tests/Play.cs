@@ -50,6 +50,15 @@ public abstract class Play : IDisposable
         Assert.Equal(6, SceneManager.loadedScene);
     }
 
+    // Scene 5 fades in 2 s after the story is won.
+    protected static void AssertTheStoryIsWon()
+    {
+        Engine.Run(1.9f);
+        Assert.Equal(3, SceneManager.loadedScene);
+        Engine.Run(0.7f);
+        Assert.Equal(5, SceneManager.loadedScene);
+    }
+
     // What the host's physics delivers.
     protected static void Hit(GameObject target, GameObject other) => target.SendMessage("OnCollisionEnter", new Collision(other));
     protected static void Touch(GameObject target, string message, GameObject other) => target.SendMessage(message, other.GetComponent<Collider>());

@@ -102,8 +102,7 @@ public class StoryTests : Play
 
         Hit(Find("Rock"), Hammer(player));
         Assert.Equal((3, 1), (level.RockAchieved, PlayerPrefs.GetInt("Rock")));
-        Engine.Run(2.6f);
-        Assert.Equal(5, SceneManager.loadedScene);
+        AssertTheStoryIsWon();
     }
 
     [Fact]
@@ -147,15 +146,12 @@ public class StoryTests : Play
         Engine.Run(1);
         Assert.False(icon);
         Hit(Find("Rabbit"), Shovel(player));
+        Engine.Run(2.1f);
+        Assert.False(goat);
         Hit(Find("Deer"), Hammer(player));
         Assert.Equal((1, 1, 1), (PlayerPrefs.GetInt("Goat"), PlayerPrefs.GetInt("Rabbit"), PlayerPrefs.GetInt("Deer")));
         Assert.Equal(3, Level.HuntedAnimal);
-
-        Engine.Run(2.1f);
-        Assert.False(goat);
-        Assert.Equal(3, SceneManager.loadedScene);
-        Engine.Run(0.5f);
-        Assert.Equal(5, SceneManager.loadedScene);
+        AssertTheStoryIsWon();
     }
 
     [Fact]
@@ -215,11 +211,9 @@ public class StoryTests : Play
         Assert.False(ui.FriendInjuredLevel);
         Assert.Equal(0, PlayerPrefs.GetInt("Medicine"));
         float health = ui.friendHealthFloat;
-        Engine.Run(1.9f);
+        Engine.Frame();
         Assert.Equal(health, ui.friendHealthFloat);
-        Assert.Equal(3, SceneManager.loadedScene);
-        Engine.Run(0.7f);
-        Assert.Equal(5, SceneManager.loadedScene);
+        AssertTheStoryIsWon();
     }
 
     [Fact]
@@ -241,10 +235,8 @@ public class StoryTests : Play
         Touch(player.gameObject, "OnTriggerEnter", level.DestinationLevel10);
         Engine.Run(1.05f);
         Assert.True(level.StoryCompletePanel.activeSelf);
-        Engine.Run(2.9f);
-        Assert.Equal(3, SceneManager.loadedScene);
-        Engine.Run(0.6f);
-        Assert.Equal(5, SceneManager.loadedScene);
+        Engine.Run(0.95f);
+        AssertTheStoryIsWon();
     }
 
     [Fact]
