@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-// Jobs 10 to 15: moving, actions, the HUD, the pause menu, the store and the in-game popup.
+// Moving, actions, the HUD, the pause menu, the store and the in-game popup.
 public class PlayerTests : Play
 {
     [Fact]

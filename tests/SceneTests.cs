@@ -4,7 +4,7 @@ using UnityEngine.AI;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-// Jobs 16 to 21: level complete, animal patrol, the chase camera, sounds, music and fades.
+// Level complete, animal patrol, the chase camera, sounds, music and fades.
 public class SceneTests : Play
 {
     LevelCompleteManager CompleteStory(int story)

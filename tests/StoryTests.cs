@@ -4,7 +4,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-// Jobs 1 to 9: the first run, a story's start, its goals, countdown, breaking, hunting, picking up, its end.
+// The first run, a story's start, its goals, countdown, breaking, hunting, picking up, its end.
 public class StoryTests : Play
 {
     [Fact]
