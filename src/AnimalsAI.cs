@@ -107,7 +107,7 @@ public class AnimalsAI : MonoBehaviour
             // it kinematic and removing its collider keeps physics from pulling it out.
             col.transform.parent = CrocodileJaw.transform;
             GameObject.Find("GameManager").GetComponent<LevelManager>().MissionFailed();
-            col.transform.localPosition = new Vector3(0, 0, 0);
+            col.transform.localPosition = Vector3.zero;
             col.gameObject.GetComponent<CapsuleCollider>().enabled = false;
             col.gameObject.GetComponent<Rigidbody>().isKinematic = true;
             GameObject.Find("SoundManager").GetComponent<SoundManager>().BiteSoundClip();

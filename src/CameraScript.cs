@@ -19,7 +19,6 @@ public class CameraScript : MonoBehaviour {
 
         if(Distance < 10)
         {
-            transform.position = transform.position;
             if(transform.position.y < 10)
             {
                 // Climbs 0.03 per frame toward height 10, not scaled by frame time.

@@ -19,7 +19,7 @@ public class Destructible : MonoBehaviour {
         broken.transform.parent = transform;
         // The object is hidden rather than destroyed at once, so the AudioSource can finish the
         // impact clip. The broken copy is a child and is removed with it.
-        Destroy(transform.gameObject,5f);
+        Destroy(gameObject,5f);
         // Gives 0 to 2, so tags other than tree and rock drop a random reward two times in three.
         int percent = Random.Range(0, 3);
         if (percent != 0 && tag!= "tree" && tag != "rock")
@@ -51,12 +51,12 @@ public class Destructible : MonoBehaviour {
             {
                 Debug.Log("please use hammer to broke rocks");
                 StartCoroutine(GameObject.Find("GameManager").GetComponent<GameUIControl>().InGamePopupShow());
-                GameObject.Find("GameManager").GetComponent<GameUIControl>().InGamePopupText.text = ("Please use hammer to broke rocks.");
+                GameObject.Find("GameManager").GetComponent<GameUIControl>().InGamePopupText.text = "Please use hammer to broke rocks.";
             }
             if(tag == "woodenCrade")
             {
                 StartCoroutine(GameObject.Find("GameManager").GetComponent<GameUIControl>().InGamePopupShow());
-                GameObject.Find("GameManager").GetComponent<GameUIControl>().InGamePopupText.text = ("Please use hammer to broke wooden crade.");
+                GameObject.Find("GameManager").GetComponent<GameUIControl>().InGamePopupText.text = "Please use hammer to broke wooden crade.";
             }
         }
         if(col.gameObject.tag=="hammer")
@@ -65,7 +65,7 @@ public class Destructible : MonoBehaviour {
             {
                 Debug.Log("please use axe to cut trees");
                 StartCoroutine(GameObject.Find("GameManager").GetComponent<GameUIControl>().InGamePopupShow());
-                GameObject.Find("GameManager").GetComponent<GameUIControl>().InGamePopupText.text = ("Please use axe to cut trees.");
+                GameObject.Find("GameManager").GetComponent<GameUIControl>().InGamePopupText.text = "Please use axe to cut trees.";
             }
             if(this.tag=="rock")
             {

@@ -56,7 +56,7 @@ public class GameUIControl : MonoBehaviour
 	{
 		PickUpButton.SetActive(false);
 
-		GameObject.Find("FadeManager").GetComponent<FadeManager>().FadeTransition(GameObject.Find("Canvas").gameObject);
+		GameObject.Find("FadeManager").GetComponent<FadeManager>().FadeTransition(GameObject.Find("Canvas"));
 
 		// Music is quieter during play. Pause raises it to 1 and Resume brings it back to this
 		// same 0.2.
@@ -302,7 +302,7 @@ public class GameUIControl : MonoBehaviour
 			{
 				if(char1.gameObject.activeInHierarchy)
 				{
-					char1.GetComponent<PlayerMovementControl>().Hand.gameObject.SetActive(true);
+					char1.GetComponent<PlayerMovementControl>().Hand.SetActive(true);
 					// The parent Hand must be active as well as the child, or the hammer stays
 					// hidden.
 					char1.GetComponent<PlayerMovementControl>().Hand.transform.GetChild(0).gameObject.SetActive(true);
@@ -344,7 +344,7 @@ public class GameUIControl : MonoBehaviour
 					// Hiding Hand alone would hide the shovel too, but child 1 is also turned off.
 					// This means the next case 0 leaves only the hammer active. This branch plays
 					// no sound.
-					char1.GetComponent<PlayerMovementControl>().Hand.gameObject.SetActive(false);
+					char1.GetComponent<PlayerMovementControl>().Hand.SetActive(false);
 					char1.GetComponent<PlayerMovementControl>().Hand.transform.GetChild(1).gameObject.SetActive(false);
 				}
 			}
@@ -391,7 +391,7 @@ public class GameUIControl : MonoBehaviour
 	//function for replay
 	public void ReplayButtonPressed()
 	{
-		GameObject.Find("FadeManager").GetComponent<FadeManager>().FadeTransition(GameObject.Find("Canvas").gameObject,3);
+		GameObject.Find("FadeManager").GetComponent<FadeManager>().FadeTransition(GameObject.Find("Canvas"),3);
 		// Time.timeScale persists across scene loads, and pause leaves it at 0.
 		Time.timeScale=1;
 		GameObject.Find("SoundManager").GetComponent<SoundManager>().ButtonSoundClip();
@@ -399,7 +399,7 @@ public class GameUIControl : MonoBehaviour
 	//function for main menu
 	public void MainMenuButtonPressed()
 	{
-		GameObject.Find("FadeManager").GetComponent<FadeManager>().FadeTransition(GameObject.Find("Canvas").gameObject,1);
+		GameObject.Find("FadeManager").GetComponent<FadeManager>().FadeTransition(GameObject.Find("Canvas"),1);
 		Time.timeScale=1;
 		GameObject.Find("SoundManager").GetComponent<SoundManager>().ButtonSoundClip();
 	}
@@ -446,7 +446,7 @@ public class GameUIControl : MonoBehaviour
 				// is shown instead.
 				if(PlayerPrefs.GetInt("Medicine")>0)
 				{
-				PlayerPrefs.SetInt ("Medicine", (PlayerPrefs.GetInt ("Medicine")-1));
+				PlayerPrefs.SetInt ("Medicine", PlayerPrefs.GetInt ("Medicine")-1);
 				PlayerPrefs.Save ();
 
 				// Each medicine adds 0.2 to LevelManager.EnergyLevel; no upper limit is applied

@@ -5,7 +5,7 @@ public class LevelCompleteManager : MonoBehaviour {
 	public Button NextButton;
 	// Use this for initialization
 	void Start () {
-        GameObject.Find ("FadeManager").GetComponent<FadeManager>().FadeTransition (GameObject.Find ("Canvas").gameObject);
+        GameObject.Find ("FadeManager").GetComponent<FadeManager>().FadeTransition (GameObject.Find ("Canvas"));
 
 		// StorySelected is zero-based, so +2 names the next story: index 3 (Story4) unlocks
 		// Story5.
@@ -35,20 +35,20 @@ public class LevelCompleteManager : MonoBehaviour {
 		PlayerPrefs.SetInt ("StorySelected", PlayerPrefs.GetInt ("StorySelected") + 1);
 		PlayerPrefs.Save();
 
-		GameObject.Find ("FadeManager").GetComponent<FadeManager> ().FadeTransition (GameObject.Find ("Canvas").gameObject, 3);
+		GameObject.Find ("FadeManager").GetComponent<FadeManager> ().FadeTransition (GameObject.Find ("Canvas"), 3);
 	}
 
 
 	public void MainMenuButtonPressed(){
 		GameObject.Find ("SoundManager").GetComponent<SoundManager> ().ButtonSoundClip ();
 
-		GameObject.Find ("FadeManager").GetComponent<FadeManager> ().FadeTransition (GameObject.Find ("Canvas").gameObject, 1);
+		GameObject.Find ("FadeManager").GetComponent<FadeManager> ().FadeTransition (GameObject.Find ("Canvas"), 1);
 	}
 	public void ReplayButtonPressed(){
 
 		GameObject.Find ("SoundManager").GetComponent<SoundManager> ().ButtonSoundClip ();
 
-		GameObject.Find ("FadeManager").GetComponent<FadeManager> ().FadeTransition (GameObject.Find ("Canvas").gameObject, 3);
+		GameObject.Find ("FadeManager").GetComponent<FadeManager> ().FadeTransition (GameObject.Find ("Canvas"), 3);
 
 
 	}

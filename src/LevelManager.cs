@@ -157,10 +157,10 @@ public class LevelManager : MonoBehaviour
 		// "Story1Player". A missing key selects Players[0].
 		Players[PlayerPrefs.GetInt("Story"+(CurrentStory+1)+"Player")].gameObject.SetActive(true);
 
-		GameObject.Find("Main Camera").GetComponent<SmoothFollow>().target=Players[PlayerPrefs.GetInt("Story"+(CurrentStory+1)+"Player")].FindChild("GameObject").transform;
+		GameObject.Find("Main Camera").GetComponent<SmoothFollow>().target=Players[PlayerPrefs.GetInt("Story"+(CurrentStory+1)+"Player")].FindChild("GameObject");
 
 		// changing target of minimap
-		GameObject.Find("MiniMapCircle").transform.GetChild(0).gameObject.GetComponent<bl_MiniMap>().m_Target= Players[PlayerPrefs.GetInt("Story"+(CurrentStory+1)+"Player")].gameObject;
+		GameObject.Find("MiniMapCircle").transform.GetChild(0).GetComponent<bl_MiniMap>().m_Target= Players[PlayerPrefs.GetInt("Story"+(CurrentStory+1)+"Player")].gameObject;
 
 		// The player is placed after activation, using the spawn point and facing angle of the
 		// same story index.
@@ -336,7 +336,7 @@ public class LevelManager : MonoBehaviour
 	public IEnumerator WaitForCompleteMission()
 	{
 		yield return new WaitForSeconds(2);
-		GameObject.Find("FadeManager").GetComponent<FadeManager>().FadeTransition(GameObject.Find("Canvas").gameObject,5);
+		GameObject.Find("FadeManager").GetComponent<FadeManager>().FadeTransition(GameObject.Find("Canvas"),5);
 	}
 
 
@@ -352,7 +352,7 @@ public class LevelManager : MonoBehaviour
 	public IEnumerator WaitForFailedMission()
 	{
 		yield return new WaitForSeconds(1);
-		GameObject.Find("FadeManager").GetComponent<FadeManager>().FadeTransition(GameObject.Find("Canvas").gameObject,6);
+		GameObject.Find("FadeManager").GetComponent<FadeManager>().FadeTransition(GameObject.Find("Canvas"),6);
 	}
 
 
@@ -563,7 +563,7 @@ public class LevelManager : MonoBehaviour
 			TimeContainer.SetActive(true);
 			// The countdown loses 0.015 per frame, scaled by timeScale so it stops while paused.
 			// At 60 fps that is 0.9 per second, so a stored 60 lasts about 66.7 s.
-			TimeFloat -= (.015f) * Time.timeScale;
+			TimeFloat -= .015f * Time.timeScale;
 
 			if(TimeFloat<=0)
 			{
