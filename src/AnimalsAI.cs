@@ -34,14 +34,14 @@ public class AnimalsAI : MonoBehaviour
         // qualify, the last one in the list becomes the target.
         if (this.tag == "wild")
         {
-            foreach (Transform go in GameObject.Find("GameManager").GetComponent<LevelManager>().Players)
+            foreach (Transform player in GameObject.Find("GameManager").GetComponent<LevelManager>().Players)
             {
-                if (go.gameObject.activeInHierarchy && go.GetComponent<PlayerMovementControl>().IsOnWater == true)
+                if (player.gameObject.activeInHierarchy && player.GetComponent<PlayerMovementControl>().IsOnWater == true)
                 {
-                    distance = Vector3.Distance(go.position, transform.position);
+                    distance = Vector3.Distance(player.position, transform.position);
                     if (distance < 7)
                     {
-                        Animal.destination = go.position;                        
+                        Animal.destination = player.position;                        
                     }
                 }
             }

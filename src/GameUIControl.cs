@@ -138,11 +138,11 @@ public class GameUIControl : MonoBehaviour
 			StartCoroutine(MoveAgain());
 
 			// Deciding weapon changing Animation
-			foreach (Transform char1 in GameObject.Find("GameManager").GetComponent<LevelManager>().Players) 
+			foreach (Transform player in GameObject.Find("GameManager").GetComponent<LevelManager>().Players) 
 			{
-				if(char1.gameObject.activeInHierarchy)
+				if(player.gameObject.activeInHierarchy)
 				{
-					char1.GetComponent<Animation>().CrossFade("Change_Weapon",0.9f);
+					player.GetComponent<Animation>().CrossFade("Change_Weapon",0.9f);
 				}
 			}
 
@@ -162,15 +162,15 @@ public class GameUIControl : MonoBehaviour
 
 			StartCoroutine(MoveAgain());
 
-			foreach (Transform char1 in GameObject.Find("GameManager").GetComponent<LevelManager>().Players) 
+			foreach (Transform player in GameObject.Find("GameManager").GetComponent<LevelManager>().Players) 
 			{
-				if(char1.gameObject.activeInHierarchy)
+				if(player.gameObject.activeInHierarchy)
 				{
 					// Deciding hitting Animation
-					char1.GetComponent<Animation>().CrossFade("Hit",0.3f);
+					player.GetComponent<Animation>().CrossFade("Hit",0.3f);
 
 					// Playing Sound Clip of HIt
-					char1.GetComponent<PlayerMovementControl>().AttackSoundClip();
+					player.GetComponent<PlayerMovementControl>().AttackSoundClip();
 				}
 			}
 		}
@@ -189,12 +189,12 @@ public class GameUIControl : MonoBehaviour
 
 			StartCoroutine(MoveAgain());
 
-			foreach (Transform char1 in GameObject.Find("GameManager").GetComponent<LevelManager>().Players) 
+			foreach (Transform player in GameObject.Find("GameManager").GetComponent<LevelManager>().Players) 
 			{
-				if(char1.gameObject.activeInHierarchy)
+				if(player.gameObject.activeInHierarchy)
 				{
 					// Deciding picking-up animation
-					char1.GetComponent<Animation>().CrossFade("PickUp",0.3f);
+					player.GetComponent<Animation>().CrossFade("PickUp",0.3f);
 				}
 			}
 		}
@@ -214,11 +214,11 @@ public class GameUIControl : MonoBehaviour
 			yield return new WaitForSeconds(1.0f);
 			// The weapon swap happens 1 s in, partway through Change_Weapon.
 			PickUpWeaponControl();
-			foreach (Transform char1 in GameObject.Find("GameManager").GetComponent<LevelManager>().Players) 
+			foreach (Transform player in GameObject.Find("GameManager").GetComponent<LevelManager>().Players) 
 			{
-				if(char1.gameObject.activeInHierarchy)
+				if(player.gameObject.activeInHierarchy)
 				{
-					char1.GetComponent<Animation>().CrossFade("Idle",0.9f);
+					player.GetComponent<Animation>().CrossFade("Idle",0.9f);
 				}
 			}
 			yield return new WaitForSeconds(0.2f);
@@ -230,12 +230,12 @@ public class GameUIControl : MonoBehaviour
 		{
 			yield return new WaitForSeconds(0.5f);
 
-			foreach (Transform char1 in GameObject.Find("GameManager").GetComponent<LevelManager>().Players) 
+			foreach (Transform player in GameObject.Find("GameManager").GetComponent<LevelManager>().Players) 
 			{
-				if(char1.gameObject.activeInHierarchy)
+				if(player.gameObject.activeInHierarchy)
 				{
 					// Deciding weapon of Right hand or Left hand for hitting and seeting his colider to true
-					foreach (Transform hand in char1.GetComponent<PlayerMovementControl>().Hand.transform) 
+					foreach (Transform hand in player.GetComponent<PlayerMovementControl>().Hand.transform) 
 					{
 						if(hand.gameObject.activeInHierarchy)
 						{
@@ -248,12 +248,12 @@ public class GameUIControl : MonoBehaviour
 			// involve the weapon collider.
 			yield return new WaitForSeconds(0.5f);
 
-			foreach (Transform char1 in GameObject.Find("GameManager").GetComponent<LevelManager>().Players) 
+			foreach (Transform player in GameObject.Find("GameManager").GetComponent<LevelManager>().Players) 
 			{
-				if(char1.gameObject.activeInHierarchy)
+				if(player.gameObject.activeInHierarchy)
 				{
-					char1.GetComponent<Animation>().CrossFade("Idle",0.9f);
-					foreach (Transform hand in char1.GetComponent<PlayerMovementControl>().Hand.transform) 
+					player.GetComponent<Animation>().CrossFade("Idle",0.9f);
+					foreach (Transform hand in player.GetComponent<PlayerMovementControl>().Hand.transform) 
 					{
 						if(hand.gameObject.activeInHierarchy)
 						{
@@ -271,13 +271,13 @@ public class GameUIControl : MonoBehaviour
 		{
 			yield return new WaitForSeconds(1.0f);
 
-			foreach (Transform char1 in GameObject.Find("GameManager").GetComponent<LevelManager>().Players) 
+			foreach (Transform player in GameObject.Find("GameManager").GetComponent<LevelManager>().Players) 
 			{
-				if(char1.gameObject.activeInHierarchy)
+				if(player.gameObject.activeInHierarchy)
 				{
-					char1.GetComponent<Animation>().CrossFade("Idle",0.9f);
+					player.GetComponent<Animation>().CrossFade("Idle",0.9f);
 
-					char1.GetComponent<PlayerMovementControl>().PickUpSoundClip();
+					player.GetComponent<PlayerMovementControl>().PickUpSoundClip();
 				}
 			}
 			yield return new WaitForSeconds(0.2f);
@@ -298,16 +298,16 @@ public class GameUIControl : MonoBehaviour
 			
 			HoldingWeaponInHand=1;
 
-			foreach (Transform char1 in GameObject.Find("GameManager").GetComponent<LevelManager>().Players) 
+			foreach (Transform player in GameObject.Find("GameManager").GetComponent<LevelManager>().Players) 
 			{
-				if(char1.gameObject.activeInHierarchy)
+				if(player.gameObject.activeInHierarchy)
 				{
-					char1.GetComponent<PlayerMovementControl>().Hand.SetActive(true);
+					player.GetComponent<PlayerMovementControl>().Hand.SetActive(true);
 					// The parent Hand must be active as well as the child, or the hammer stays
 					// hidden.
-					char1.GetComponent<PlayerMovementControl>().Hand.transform.GetChild(0).gameObject.SetActive(true);
+					player.GetComponent<PlayerMovementControl>().Hand.transform.GetChild(0).gameObject.SetActive(true);
 
-				    char1.GetComponent<PlayerMovementControl>().WeaponChangeSoundClip();
+				    player.GetComponent<PlayerMovementControl>().WeaponChangeSoundClip();
 				}
 			}
 
@@ -318,15 +318,15 @@ public class GameUIControl : MonoBehaviour
 			
 			HoldingWeaponInHand=2;
 
-			foreach (Transform char1 in GameObject.Find("GameManager").GetComponent<LevelManager>().Players) 
+			foreach (Transform player in GameObject.Find("GameManager").GetComponent<LevelManager>().Players) 
 			{
-				if(char1.gameObject.activeInHierarchy)
+				if(player.gameObject.activeInHierarchy)
 				{
-					char1.GetComponent<PlayerMovementControl>().Hand.transform.GetChild(0).gameObject.SetActive(false);
+					player.GetComponent<PlayerMovementControl>().Hand.transform.GetChild(0).gameObject.SetActive(false);
 					// Hand stays active here; only the visible child changes.
-					char1.GetComponent<PlayerMovementControl>().Hand.transform.GetChild(1).gameObject.SetActive(true);
+					player.GetComponent<PlayerMovementControl>().Hand.transform.GetChild(1).gameObject.SetActive(true);
 
-					char1.GetComponent<PlayerMovementControl>().WeaponChangeSoundClip();
+					player.GetComponent<PlayerMovementControl>().WeaponChangeSoundClip();
 				}
 			}
 
@@ -337,15 +337,15 @@ public class GameUIControl : MonoBehaviour
 			
 			HoldingWeaponInHand=0;	
 			
-			foreach (Transform char1 in GameObject.Find("GameManager").GetComponent<LevelManager>().Players) 
+			foreach (Transform player in GameObject.Find("GameManager").GetComponent<LevelManager>().Players) 
 			{
-				if(char1.gameObject.activeInHierarchy)
+				if(player.gameObject.activeInHierarchy)
 				{
 					// Hiding Hand alone would hide the shovel too, but child 1 is also turned off.
 					// This means the next case 0 leaves only the hammer active. This branch plays
 					// no sound.
-					char1.GetComponent<PlayerMovementControl>().Hand.SetActive(false);
-					char1.GetComponent<PlayerMovementControl>().Hand.transform.GetChild(1).gameObject.SetActive(false);
+					player.GetComponent<PlayerMovementControl>().Hand.SetActive(false);
+					player.GetComponent<PlayerMovementControl>().Hand.transform.GetChild(1).gameObject.SetActive(false);
 				}
 			}
 
