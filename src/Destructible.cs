@@ -21,8 +21,8 @@ public class Destructible : MonoBehaviour {
         // impact clip. The broken copy is a child and is removed with it.
         Destroy(gameObject,5f);
         // Gives 0 to 2, so tags other than tree and rock drop a random reward two times in three.
-        int percent = Random.Range(0, 3);
-        if (percent != 0 && tag!= "tree" && tag != "rock")
+        int roll = Random.Range(0, 3);
+        if (roll != 0 && tag!= "tree" && tag != "rock")
         {
             
             Instantiate(Reward[Random.Range(0, Reward.Length)], new Vector3(transform.position.x, transform.position.y + 0.5f, transform.position.z), transform.rotation);

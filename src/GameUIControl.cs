@@ -235,11 +235,11 @@ public class GameUIControl : MonoBehaviour
 				if(player.gameObject.activeInHierarchy)
 				{
 					// Deciding weapon of Right hand or Left hand for hitting and seeting his colider to true
-					foreach (Transform hand in player.GetComponent<PlayerMovementControl>().Hand.transform) 
+					foreach (Transform weapon in player.GetComponent<PlayerMovementControl>().Hand.transform) 
 					{
-						if(hand.gameObject.activeInHierarchy)
+						if(weapon.gameObject.activeInHierarchy)
 						{
-							hand.GetComponent<BoxCollider>().enabled=true;
+							weapon.GetComponent<BoxCollider>().enabled=true;
 						}
 					}
 				}
@@ -253,11 +253,11 @@ public class GameUIControl : MonoBehaviour
 				if(player.gameObject.activeInHierarchy)
 				{
 					player.GetComponent<Animation>().CrossFade("Idle",0.9f);
-					foreach (Transform hand in player.GetComponent<PlayerMovementControl>().Hand.transform) 
+					foreach (Transform weapon in player.GetComponent<PlayerMovementControl>().Hand.transform) 
 					{
-						if(hand.gameObject.activeInHierarchy)
+						if(weapon.gameObject.activeInHierarchy)
 						{
-							hand.GetComponent<BoxCollider>().enabled=false;
+							weapon.GetComponent<BoxCollider>().enabled=false;
 						}
 					}
 				}

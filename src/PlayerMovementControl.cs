@@ -267,9 +267,9 @@ public class PlayerMovementControl : MonoBehaviour
             IsOnWater = false;
             // Leaving water shows all weapon buttons again. Update then hides index 1 if Hand is
             // inactive.
-            foreach (GameObject o in GameObject.Find("GameManager").GetComponent<GameUIControl>().WeaponChangeAndHitButton)
+            foreach (GameObject button in GameObject.Find("GameManager").GetComponent<GameUIControl>().WeaponChangeAndHitButton)
             {
-                o.SetActive(true);
+                button.SetActive(true);
 
             }
         }
@@ -302,9 +302,9 @@ public class PlayerMovementControl : MonoBehaviour
         {
             GameObject.Find("GameManager").GetComponent<LevelManager>().MissionFailed();
         }
-        foreach (GameObject o in GameObject.Find("GameManager").GetComponent<GameUIControl>().WeaponChangeAndHitButton)
+        foreach (GameObject button in GameObject.Find("GameManager").GetComponent<GameUIControl>().WeaponChangeAndHitButton)
         {
-            o.SetActive(false);
+            button.SetActive(false);
 
         }
 
