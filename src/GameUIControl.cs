@@ -94,8 +94,10 @@ public class GameUIControl : MonoBehaviour
 
 			if(friendHealthFloat<=0)
 			{
-				// Clamped so the bar never shows a negative fill.
+				// Clamped so the bar never shows a negative fill. The drain stops so the mission fails
+				// once.
 				friendHealthFloat=0;
+				FriendInjuredLevel=false;
 				GetComponent<LevelManager>().MissionFailed();
 			}
 		}

@@ -329,7 +329,8 @@ public class LevelManager : MonoBehaviour
 	// Function for compelting story when story is got completed
 	public void MissionComplete()
 	{
-		// Success fades out 2 s after this call.
+		// Success fades out 2 s after this call. The timer stops so it cannot fail the won story.
+		Timer=false;
 		StartCoroutine(WaitForCompleteMission ()); 
 	}
 
@@ -561,14 +562,16 @@ public class LevelManager : MonoBehaviour
 		if (Timer) 
 		{
 			TimeContainer.SetActive(true);
-			// The countdown loses 0.015 per frame, scaled by timeScale so it stops while paused.
-			// At 60 fps that is 0.9 per second, so a stored 60 lasts about 66.7 s.
-			TimeFloat -= .015f * Time.timeScale;
+			// The countdown loses the frame's time in seconds, scaled by timeScale so it stops while
+			// paused.
+			TimeFloat -= Time.deltaTime;
 
 			if(TimeFloat<=0)
 			{
-				// Clamped so the display never shows a negative time.
+				// Clamped so the display never shows a negative time. The timer stops so the mission
+				// fails once.
 				TimeFloat=0;
+				Timer=false;
 				MissionFailed();
 			}
 			timerText.text = TimeFloat.ToString ("F0") + " sec" ;
@@ -585,6 +588,7 @@ public class LevelManager : MonoBehaviour
 	//Function for story completed
 	public IEnumerator StoryCompleted()
 	{
+		Timer=false;
 		yield return new WaitForSeconds(1);
 		StoryCompletePanel.SetActive(true);
 		// With the 2 s inside MissionComplete, the fade starts about 3 s after this coroutine

@@ -281,7 +281,7 @@ public class PlayerMovementControl : MonoBehaviour
     private void OnTriggerExit(Collider col)
     {
 
-        if (col.gameObject.tag == "reward")
+        if (col.gameObject.tag == "reward" || col.gameObject.tag == "medicine")
         {
             GameObject.Find("GameManager").GetComponent<GameUIControl>().PickUpButton.SetActive(false);
 

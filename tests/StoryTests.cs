@@ -63,12 +63,16 @@ public class StoryTests : Play
     }
 
     [Fact]
-    public void TheCountdownHoldsWhilePausedAndFailsTheMissionAtZero()
+    public void TheCountdownRunsInSecondsHoldsWhilePausedAndStopsAtZeroFailingTheMission()
     {
         StartStory(4);
         LevelManager level = Level;
         Assert.True(level.TimeContainer.activeSelf);
         Assert.Equal("120 sec", level.timerText.text);
+        float left = level.TimeFloat;
+        for (int i = 0; i < 30; i++)
+            Engine.Frame(1f / 30);
+        Assert.Equal(left - 1, level.TimeFloat, 3);
         UI.PauseButtonPressed();
         float held = level.TimeFloat;
         Engine.Run(1);
@@ -78,6 +82,7 @@ public class StoryTests : Play
         level.TimeFloat = 0.01f;
         Engine.Frame();
         Assert.Equal("0 sec", level.timerText.text);
+        Assert.False(level.Timer);
         AssertTheMissionFails();
     }
 
@@ -100,6 +105,7 @@ public class StoryTests : Play
         Assert.False(icon);
         Assert.Equal(3, SceneManager.loadedScene);
 
+        level.TimeFloat = 0.5f;
         Hit(Find("Rock"), Hammer(player));
         Assert.Equal((3, 1), (level.RockAchieved, PlayerPrefs.GetInt("Rock")));
         AssertTheStoryIsWon();
@@ -188,6 +194,8 @@ public class StoryTests : Play
         GameObject medicine = Find("Medicine");
         Touch(player.gameObject, "OnTriggerStay", medicine);
         Assert.True(ui.PickUpButton.activeSelf);
+        Touch(player.gameObject, "OnTriggerExit", medicine);
+        Assert.False(ui.PickUpButton.activeSelf);
         ui.IsPickingupObjectButtonPressed();
         Assert.True(player.GetComponent<Animation>().IsPlaying("PickUp"));
         Touch(player.gameObject, "OnTriggerStay", medicine);
@@ -232,6 +240,7 @@ public class StoryTests : Play
         level.HuntedAnimal = 2;
         Hit(Find("Deer"), Hammer(player));
         Assert.True(level.DestinationLevel10.activeSelf);
+        level.TimeFloat = 0.5f;
         Touch(player.gameObject, "OnTriggerEnter", level.DestinationLevel10);
         Engine.Run(1.05f);
         Assert.True(level.StoryCompletePanel.activeSelf);
@@ -285,6 +294,7 @@ public class StoryTests : Play
         UI.friendHealthFloat = 0.00005f;
         Engine.Frame();
         Assert.Equal(0, UI.FriendHealth.fillAmount);
+        Assert.False(UI.FriendInjuredLevel);
         AssertTheMissionFails();
     }
 }
